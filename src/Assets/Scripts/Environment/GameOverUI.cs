@@ -1,0 +1,36 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class GameOverUI : MonoBehaviour
+{
+    private Animator _fadeAnim;
+    public GameObject DefaultSelected;
+    public void EndGame()
+    {
+        
+        _fadeAnim = GameManager.Instance.FadeCanvas.GetComponent<Animator>();
+        GameManager.Instance.StartCoroutine(StartGameRoutine("Start"));
+    }
+
+    private IEnumerator StartGameRoutine(string scene)
+    {
+        GameManager.Instance.CurrentState = GameState.Transitioning;
+        _fadeAnim.Play("FadeOut");
+        yield return new WaitForSeconds(1f);
+        var op = SceneManager.LoadSceneAsync(scene);
+        while (!op.isDone)
+                yield return null;
+        _fadeAnim.Play("FadeIn");
+        yield return new WaitForSeconds(1f);
+        GameManager.Instance.CurrentState = GameState.MainMenu;
+        yield return null;
+    }
+
+    public void QuitGame()
+    {
+        Application.Quit();
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+
+
+// This is used for the Read Me Page
+public class Readme : ScriptableObject
+{
+	public Texture2D icon;
+	public string title;
+	public Section[] sections;
+	public bool loadedLayout;
+
+	[Serializable]
+	public class Section
+	{
+		public string heading, text, linkText, url;
+	}
+}
