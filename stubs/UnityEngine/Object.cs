@@ -12,7 +12,14 @@ namespace UnityEngine
         static int lastId;
         internal readonly int id = ++lastId;
         internal bool destroyed;
-        public string name;
+        string ownName;
+
+        // A component's name is its game object's.
+        public string name
+        {
+            get => this is Component c ? c.gameObject.name : ownName;
+            set { if (this is Component c) c.gameObject.name = value; else ownName = value; }
+        }
 
         static bool Alive(Object o) => !(o is null) && !o.destroyed;
 
