@@ -236,6 +236,11 @@ public class GameManager : MonoBehaviour
     {
         if (Input.GetButtonDown("Reset"))
         {
+            if(NumResets > 0)
+            {
+                NumResets--;
+                ResetLevel();
+            }
         }
 
         if (Input.GetButtonDown("Flip"))

@@ -315,6 +315,7 @@ public class PillarSpawner : MonoBehaviour
             if(info.Type == PillarTypes.Static)
             {
                 info.RandoWeight = (20 / StageNum) + 2;
+                CurrentStage.PillarPrefabs[i] = info;
             }
         }
     }
