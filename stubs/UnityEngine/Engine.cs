@@ -10,7 +10,7 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float unscaledDeltaTime { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float time { get; private set; }
+        internal static float time { get; private set; }
         public static float timeSinceLevelLoad { get; internal set; }
 
         internal static void Advance(float step)
