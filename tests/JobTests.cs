@@ -326,11 +326,17 @@ public class JobTests
     }
 
     [Fact]
-    public void GetPillarByIndexCountsFromOneTo99()
+    public void GetPillarByIndexCountsAlongTheStagesRows()
     {
         Play();
         Assert.Same(G.pillars[3, 2].gameObject, G.GetPillarByIndex(23));
-        Assert.Null(G.GetPillarByIndex(0));
+        Assert.Same(G.pillars[0, 0].gameObject, G.GetPillarByIndex(0));
         Assert.Null(G.GetPillarByIndex(100));
+        var session = new Session(1);
+        G.StartingStage = Object.Instantiate(Scenes.StartingStage);
+        (G.StartingStage.XTiles, G.StartingStage.ZTiles) = (12, 5);
+        session.Do("Submit");
+        Assert.Same(G.pillars[11, 4].gameObject, G.GetPillarByIndex(59));
+        Assert.Null(G.GetPillarByIndex(60));
     }
 }

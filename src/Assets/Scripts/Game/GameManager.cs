@@ -347,9 +347,9 @@ public class GameManager : MonoBehaviour
 
     public GameObject GetPillarByIndex(int index)
     {
-        if (index > 0 && index < 100)
+        if (index >= 0 && index < CurrentStage.XTiles * CurrentStage.ZTiles)
         {
-            return pillars[index % CurrentStage.XTiles, index / CurrentStage.ZTiles].gameObject;
+            return pillars[index % CurrentStage.XTiles, index / CurrentStage.XTiles].gameObject;
         }
 
         return null;
