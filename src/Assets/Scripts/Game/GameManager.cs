@@ -104,21 +104,15 @@ public class GameManager : MonoBehaviour
             //handling time scale coloring
             if(Time.timeScale > 1)
             {
-                Color col = Color.red;
-                Text timertext = GameUI.transform.Find("Timer").GetComponent<Text>();
-                timertext.color = col;
+                GameUI.transform.Find("Timer").GetComponent<Text>().color = Color.red;
             }
             else if(Time.timeScale < 1)
             {
-                Color col = Color.blue;
-                Text timertext = GameUI.transform.Find("Timer").GetComponent<Text>();
-                timertext.color = col;
+                GameUI.transform.Find("Timer").GetComponent<Text>().color = Color.blue;
             }
             else
             {
-                Color col = Color.white;
-                Text timertext = GameUI.transform.Find("Timer").GetComponent<Text>();
-                timertext.color = col;
+                GameUI.transform.Find("Timer").GetComponent<Text>().color = Color.white;
             }
 
             //Update Canvas
@@ -288,7 +282,7 @@ public class GameManager : MonoBehaviour
                 }
             }
 
-            GameObject obj = Instantiate(ActivePlayer.ReplacerSpherePrefab, ActivePlayer.transform.position, Quaternion.identity);
+            Instantiate(ActivePlayer.ReplacerSpherePrefab, ActivePlayer.transform.position, Quaternion.identity);
         }
     }
     #endregion

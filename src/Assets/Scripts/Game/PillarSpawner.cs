@@ -64,8 +64,7 @@ public class PillarSpawner : MonoBehaviour
                 Pillar newPillar = Instantiate(selected.Prefab, new Vector3(X, -5, Z), Quaternion.identity);
                 newPillar.InitPillar();
 
-                int ri = Random.Range(0, 2);
-                bool start = (ri == 1) ? true : false;
+                bool start = Random.Range(0, 2) == 1;
                 newPillar.IsUp = start;
                 newPillar.StartingUp = start;
                 pillars[X, Z] = newPillar;
@@ -234,8 +233,7 @@ public class PillarSpawner : MonoBehaviour
                 Pillar newPillar = Instantiate(selected.Prefab, new Vector3(X, -5, Z), Quaternion.identity);
                 newPillar.InitPillar();
 
-                int ri = Random.Range(0, 2);
-                bool start = (ri == 1) ? true : false;
+                bool start = Random.Range(0, 2) == 1;
                 newPillar.IsUp = start;
                 newPillar.StartingUp = start;
                 GameManager.Instance.pillars[X, Z].DestroyPillar();
