@@ -177,14 +177,14 @@ public class PillarSpawner : MonoBehaviour
             int startX = GameManager.Instance.CurrentStart.XLocation;
             int startZ = GameManager.Instance.CurrentStart.ZLocation;
 
-            Pillar oneUseSpawn = Instantiate(
+            Pillar staticSpawn = Instantiate(
                 pillarPrefabs.Single(s => s.Type == PillarTypes.Static).Prefab,
                 new Vector3(startX, 2, startZ),
                 Quaternion.identity);
 
             pillars[startX, startZ].DestroyPillar();
             pillars[startX, startZ] = null;
-            pillars[startX, startZ] = oneUseSpawn;
+            pillars[startX, startZ] = staticSpawn;
         
         #endregion
 
