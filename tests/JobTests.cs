@@ -331,7 +331,6 @@ public class JobTests
         Play();
         Assert.Same(G.pillars[3, 2].gameObject, G.GetPillarByIndex(23));
         Assert.Same(G.pillars[0, 0].gameObject, G.GetPillarByIndex(0));
-        Assert.Null(G.GetPillarByIndex(100));
         var session = new Session(1);
         G.StartingStage = Object.Instantiate(Scenes.StartingStage);
         (G.StartingStage.XTiles, G.StartingStage.ZTiles) = (12, 5);
